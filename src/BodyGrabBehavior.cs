@@ -123,9 +123,9 @@ public class BodyGrabBehavior : MonoBehaviour
 			}
 		}
 
-		// Release uses <= 0.5 while grab needs >= 0.5, so an axis of exactly 0.5 grabs and
-		// releases within the same frame.
-		if (IsGrabbing && Input.GetAxis(triggerInput) <= 0.5f)
+		// Release needs the trigger under 0.5, the grab's threshold, so an axis of exactly 0.5
+		// holds on.
+		if (IsGrabbing && Input.GetAxis(triggerInput) < 0.5f)
 		{
 			IsGrabbing = false;
 			otherBody.OtherDidRelease();

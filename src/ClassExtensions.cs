@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public static class ClassExtensions
@@ -10,5 +11,16 @@ public static class ClassExtensions
 		Color tempColor = renderer.color;
 		tempColor.a = alpha;
 		renderer.color = tempColor;
+	}
+
+	/// <summary>
+	/// Removes a random element from the list and returns it.
+	/// </summary>
+	public static T PopRandom<T>(this List<T> list)
+	{
+		int index = Random.Range(0, list.Count);
+		T element = list[index];
+		list.RemoveAt(index);
+		return element;
 	}
 }

@@ -161,8 +161,7 @@ public class SoundManager : Singleton<SoundManager>
 	}
 
 	/// <summary>
-	/// Returns the first idle source, or adds a new one when all are busy; added sources are not
-	/// put in the pool, so StopAll doesn't reach them.
+	/// Returns the first idle source, or adds a new one to the pool when all are busy.
 	/// </summary>
 	AudioSource GetSource()
 	{
@@ -182,6 +181,7 @@ public class SoundManager : Singleton<SoundManager>
 		if (source == null)
 		{
 			source = this.gameObject.AddComponent<AudioSource>();
+			sources.Add(source);
 		}
 
 		// Clears any pitch left over from a grunt.
