@@ -145,9 +145,8 @@ public class Level
 			var pair = words[i].Split('=');
 			names[i] = pair[0];
 			var axis = names[i].EndsWith("2") ? names[i].Substring(0, names[i].Length - 1) : names[i];
-			var isKey = names[i] == "Joystick1Button19" || names[i] == "Joystick2Button19";
 			if (pair.Length != 2 || !float.TryParse(pair[1], NumberStyles.Float, CultureInfo.InvariantCulture, out values[i])
-				|| (isKey ? values[i] != 0f && values[i] != 1f : Array.IndexOf(axisNames, axis) < 0))
+				|| (Enum.IsDefined(typeof(KeyCode), names[i]) ? values[i] != 0f && values[i] != 1f : Array.IndexOf(axisNames, axis) < 0))
 			{
 				return false;
 			}
@@ -155,10 +154,9 @@ public class Level
 
 		for (int i = 1; i < words.Length; ++i)
 		{
-			KeyCode key;
-			if (Enum.TryParse(names[i], out key))
+			if (Enum.IsDefined(typeof(KeyCode), names[i]))
 			{
-				Input.SetKey(key, values[i] == 1f);
+				Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), names[i]), values[i] == 1f);
 			}
 			else
 			{
