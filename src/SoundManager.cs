@@ -184,8 +184,9 @@ public class SoundManager : Singleton<SoundManager>
 			sources.Add(source);
 		}
 
-		// Clears any pitch left over from a grunt.
+		// Clears any pitch left over from a grunt, and any volume left over from the last clip.
 		source.pitch = 1f;
+		source.volume = 1f;
 		return source;
 	}
 }
