@@ -126,8 +126,8 @@ public class CaterpillarBehavior : MonoBehaviour
 		while (allTransforms.Count > 0)
 		{
 			var timeToDestroyTransform = 0.2f;
-			var say = allTransforms.PopRandom();
-			Go.to(say, timeToDestroyTransform, goConfig);
+			var poppedPart = allTransforms.PopRandom();
+			Go.to(poppedPart, timeToDestroyTransform, goConfig);
 
 			yield return new WaitForSeconds(timeToDestroyTransform / 2f);
 
@@ -137,13 +137,13 @@ public class CaterpillarBehavior : MonoBehaviour
 			{
 				// Hides sprites that are a child or grandchild of the popped part; a sprite on a
 				// top-level child has a null grandparent and throws here.
-				if (originalSprites[i].transform.parent == say || originalSprites[i].transform.parent.parent == say)
+				if (originalSprites[i].transform.parent == poppedPart || originalSprites[i].transform.parent.parent == poppedPart)
 				{
 					originalSprites[i].enabled = false;
 				}
 			}
 
-			smokePuff.transform.position = say.position;
+			smokePuff.transform.position = poppedPart.position;
 			smokePuff.Emit(25);
 			// The pop sound advances with each part, cycling through the clips.
 			SoundManager.instance.PlayPop(count - allTransforms.Count);
