@@ -179,16 +179,16 @@ public class BodyGrabBehavior : MonoBehaviour
 		// Even player numbers get eye sprites (6 variants), odd ones get clench sprites (4
 		// variants); Random.Range's upper bound is exclusive.
 		if(playerNumber % 2 == 0) {
-			int onOrOff = Random.Range(1, 7);
-			var onSpriteStr = string.Format("Sprites/cat_eyes_{0:D2}_blink", onOrOff);
-			var offSpriteStr = string.Format("Sprites/cat_eyes_{0:D2}_idle", onOrOff);
+			int variant = Random.Range(1, 7);
+			var onSpriteStr = string.Format("Sprites/cat_eyes_{0:D2}_blink", variant);
+			var offSpriteStr = string.Format("Sprites/cat_eyes_{0:D2}_idle", variant);
 			overSlotOn = ResourceTools.Instantiate<Sprite>(onSpriteStr);
 			overSlotOff = ResourceTools.Instantiate<Sprite>(offSpriteStr);
 		}
 		else {
-			int onOrOff = Random.Range(1, 5);
-			var onSpriteStr = string.Format("Sprites/cat_clench_{0:D2}_on", onOrOff);
-			var offSpriteStr = string.Format("Sprites/cat_clench_{0:D2}_off", onOrOff);
+			int variant = Random.Range(1, 5);
+			var onSpriteStr = string.Format("Sprites/cat_clench_{0:D2}_on", variant);
+			var offSpriteStr = string.Format("Sprites/cat_clench_{0:D2}_off", variant);
 			overSlotOn = ResourceTools.Instantiate<Sprite>(onSpriteStr);
 			overSlotOff = ResourceTools.Instantiate<Sprite>(offSpriteStr);
 		}
