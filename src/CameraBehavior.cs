@@ -44,22 +44,21 @@ public class CameraBehavior : MonoBehaviour
 			this.transform.position = Vector3.Lerp(this.transform.position, newCameraPos2, 0.25f);
 
 			var catDiff = pos3 - newCameraPos;
-			// Names are swapped: catDiffX holds the vertical gap, checked against 2.5, and
-			// catDiffY the horizontal gap, against 4.
-			var catDiffX = Mathf.Abs(catDiff.y);
-			var catDiffY = Mathf.Abs(catDiff.x);
-			if (catDiffX > 2.5f || catDiffY > 4f)
+			// The vertical gap is checked against 2.5, the horizontal gap against 4.
+			var catDiffY = Mathf.Abs(catDiff.y);
+			var catDiffX = Mathf.Abs(catDiff.x);
+			if (catDiffY > 2.5f || catDiffX > 4f)
 			{
 				// CALCULATE NEW SIZE
 				var yDiff = 0f;
 				var xDiff = 0f;
-				if(catDiffX > 2.5f) {
+				if(catDiffY > 2.5f) {
 					// Example: a vertical gap of 5 gives 5 / 2.5 * 2 = 4, double the base size of
 					// 2.
-					yDiff = (catDiffX / 2.5f) * 2f;
+					yDiff = (catDiffY / 2.5f) * 2f;
 				}
-				if(catDiffY > 4f) {
-					xDiff = (catDiffY / 4f) * 2f;
+				if(catDiffX > 4f) {
+					xDiff = (catDiffX / 4f) * 2f;
 				}
 
 				orthoAmount = yDiff > xDiff ? yDiff : xDiff;
